@@ -875,7 +875,7 @@ namespace PostgreSQLTEst
                     if (szColTip[0] == 'B')
                     {
                         dc.DataType = System.Type.GetType("System.Byte[]");
-                        if (szColVal.Length == 0) dc.DefaultValue = ""; 
+                        if (szColVal.Length == 0) dc.DefaultValue = new byte[0];
                         else dc.DefaultValue = System.Text.Encoding.UTF8.GetBytes(szColVal);
                     } 
                     else if (szColTip[0] == 'd')
