@@ -8,32 +8,22 @@ public class SettingsTests
         return new[] { AppParameters.szHost, AppParameters.szPort, AppParameters.szUid, AppParameters.szSfr, AppParameters.szDatabase };
     }
 
-    static void Store(string host, string port, string user, string password, string database)
+    static void StoreAndClear(string host, string port, string user, string password, string database)
     {
-        AppParameters.szHost = host;
-        AppParameters.szPort = port;
-        AppParameters.szUid = user;
-        AppParameters.szSfr = password;
-        AppParameters.szDatabase = database;
-        Assert.True(Utilities.SetRegParamsPg());
-        Clear();
-    }
-
-    static void Clear()
-    {
+        Support.Store(host, port, user, password, database);
         AppParameters.szHost = AppParameters.szPort = AppParameters.szUid = AppParameters.szSfr = AppParameters.szDatabase = "";
     }
 
     [Fact]
     public void RegistryKeepsTheFiveValuesOrFallsBackToTheDefaults()
     {
-        Store("dbhost", "5433", "clerk", "secret", "shop");
+        StoreAndClear("dbhost", "5433", "clerk", "secret", "shop");
         Utilities.GetRegParamsPg();
         Assert.Equal(new[] { "dbhost", "5433", "clerk", "secret", "shop" }, Current());
 
         Utilities.GetDfltRegParamsPg();
         string[] defaults = Current();
-        Store("dbhost", "5433", "clerk", "secret", "");
+        StoreAndClear("dbhost", "5433", "clerk", "secret", "");
         Utilities.GetRegParamsPg();
         Assert.Equal(defaults, Current());
     }

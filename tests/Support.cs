@@ -42,16 +42,24 @@ static class Support
     }
 
     /// <summary>
+    /// Writes the five connection settings to the registry as the program's settings form does.
+    /// </summary>
+    public static void Store(string host, string port, string user, string password, string database)
+    {
+        AppParameters.szHost = host;
+        AppParameters.szPort = port;
+        AppParameters.szUid = user;
+        AppParameters.szSfr = password;
+        AppParameters.szDatabase = database;
+        Xunit.Assert.True(Utilities.SetRegParamsPg());
+    }
+
+    /// <summary>
     /// Stores the test database's settings in the registry and connects as a caller does.
     /// </summary>
     public static SqlHelperPG Connect()
     {
-        AppParameters.szHost = "127.0.0.1";
-        AppParameters.szPort = "5432";
-        AppParameters.szUid = "pgtest";
-        AppParameters.szSfr = "pgtest";
-        AppParameters.szDatabase = "pgtest";
-        Utilities.SetRegParamsPg();
+        Store("127.0.0.1", "5432", "pgtest", "pgtest", "pgtest");
         Utilities.GetRegParamsPg();
         Utilities.GetConStringPg();
         var db = new SqlHelperPG();
