@@ -32,13 +32,12 @@ static class Support
     /// Makes a new empty folder the working directory, where the library's C:\1XSERVIS paths
     /// land, and points the error log there too.
     /// </summary>
-    public static string Scratch()
+    public static void Scratch()
     {
         string dir = Path.Combine(Path.GetTempPath(), "pgtest-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Directory.SetCurrentDirectory(dir);
         AppParameters.sDflDir = Path.Combine(dir, "log") + Path.DirectorySeparatorChar;
-        return dir;
     }
 
     /// <summary>
