@@ -189,7 +189,7 @@ namespace PostgreSQLTEst
         /// <summary>
         /// Builds a fresh command on the open connection and enlists it in the current transaction,
         /// if there is one. If the connection is closed, the failure is logged here and the
-        /// caller's next step works on whatever command it holds.
+        /// command is cleared, so the caller's next step fails too.
         /// </summary>
         private void PrepareCommand(string commandText, CommandType cmdType, params NpgsqlParameter[] commandParameters)
         {
@@ -214,18 +214,21 @@ namespace PostgreSQLTEst
             }
             catch (Exception ex)
             {
+                command = null;
                 WriteErrorLog(ex);
             }
         }
 
         /// <summary>
-        /// Always creates a new connection object, so the previous reference is dropped without
-        /// being closed.
+        /// Always creates a new connection object. The previous one is closed first, which returns
+        /// it to the pool and ends its transaction.
         /// </summary>
         public void OpenConnection()
         {
             try
             {
+                if (connection != null) connection.Close();
+                transaction = null;
                 connection = new NpgsqlConnection(ConnectionString);
 
                 if (connection.State != ConnectionState.Open)
@@ -249,8 +252,9 @@ namespace PostgreSQLTEst
                     connection.Close();
                     // Clearing the reference makes OpenConnection necessary before the next
                     // command. Checks against null then fail in the same way as checks against a
-                    // closed state.
+                    // closed state. The transaction ended with the connection, so it is cleared too.
                     connection = null;
+                    transaction = null;
                 }
                 else
                 {
@@ -399,7 +403,8 @@ namespace PostgreSQLTEst
                     objDt = objDs.Tables[0];
                 }
                 // Clearing again is harmless, because ExecuteDataSet has already emptied the
-                // collection.
+                // collection. After a failed PrepareCommand there is no command, and null is
+                // returned.
                 command.Parameters.Clear();
                 return objDt;
             }

@@ -66,4 +66,28 @@ public class SqlHelperPGTests
         string[] log = File.ReadAllLines(AppParameters.sDflDir + DateTime.Now.ToString("yyyyMMdd") + ".log");
         Assert.Equal(2, Array.FindAll(log, l => l.StartsWith("Error Message: ") && l.Contains("no_such_table")).Length);
     }
+
+    [Fact]
+    public void ClosingDropsTheLastCommandAndTheTransaction()
+    {
+        Support.Scratch();
+        SqlHelperPG db = Support.Connect();
+        Assert.Equal("1", db.ExecuteToString("SELECT 1", CommandType.Text));
+        db.CloseConnection();
+        DataTable dt = new DataTable();
+        Support.ClosingDialogs(() => dt = db.ExecuteDataTable("SELECT 2", CommandType.Text));
+        Assert.Null(dt);
+
+        db.OpenConnection();
+        db.BeginTransaction();
+        db.CloseConnection();
+        db.OpenConnection();
+        Assert.Equal(0, Support.ClosingDialogs(() =>
+        {
+            db.BeginTransaction();
+            Assert.Equal("3", db.ExecuteToString("SELECT 3", CommandType.Text));
+            db.CommitTransaction();
+        }));
+        db.CloseConnection();
+    }
 }
