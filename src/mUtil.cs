@@ -462,7 +462,7 @@ namespace PostgreSQLTEst
         {
             // The user32 call exists only on Windows. On Unix runtimes the call is skipped and the
             // box keeps its scroll position.
-            if ((int)Environment.OSVersion.Platform != (int)PlatformID.Unix)
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
             {
                 SendMessage(tb.Handle, WM_VSCROLL, (IntPtr)SB_BOTTOM, IntPtr.Zero);
             }
