@@ -156,9 +156,9 @@ namespace PostgreSQLTEst
             {
                 // This runs on the caller's thread, so calling from a worker thread shows the box
                 // outside the UI thread.
-                System.Windows.Forms.MessageBox.Show(exx.Message.ToString());
+                System.Windows.Forms.MessageBox.Show(exx.Message);
             }
-            System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
+            System.Windows.Forms.MessageBox.Show(ex.Message);
         }
 
         /// <summary>
@@ -687,7 +687,7 @@ namespace PostgreSQLTEst
             }
             else { return false; }
 
-            TprnParameters.szFile = fileToRead.FullName.ToString();
+            TprnParameters.szFile = fileToRead.FullName;
             if (!System.IO.File.Exists(TprnParameters.szFile)) return false;
 
 
@@ -750,7 +750,7 @@ namespace PostgreSQLTEst
             // again on the next run.
             for (int ix = 0; ix < intFileCount; ix++)
             {
-                sFile = fFiles[ix].FullName.ToString();                
+                sFile = fFiles[ix].FullName;                
                 if (System.IO.File.Exists(sFile)) System.IO.File.Delete(sFile);
             }
 
@@ -774,8 +774,8 @@ namespace PostgreSQLTEst
             sImePdf = val2 = val1 = val0 = sEmpty; 
 
             // The caller guarantees at least two arguments, so args[1] exists.
-            val0 = args[1].ToString().Trim();
-            if (iArg > 2) val2 = args[2].ToString().Trim();
+            val0 = args[1].Trim();
+            if (iArg > 2) val2 = args[2].Trim();
             
             // Example: "1234/Invoice" gives document id "1234" and szStr1 "Invoice". Without a
             // slash, szStr1 stays empty.
@@ -838,7 +838,7 @@ namespace PostgreSQLTEst
                     // obrisati sve Prn datoteke iz foldera
                     for (int ix = 0; ix < intFileCount; ix++)
                     {
-                        sFile = fFiles[ix].FullName.ToString();
+                        sFile = fFiles[ix].FullName;
                         if (System.IO.File.Exists(sFile)) System.IO.File.Delete(sFile);
                     }
                 }
@@ -963,7 +963,7 @@ namespace PostgreSQLTEst
             }
             catch (Exception ex)
             {
-                errMsg = ex.Message.ToString();
+                errMsg = ex.Message;
                 return -1;
             }
             return iDatum;
