@@ -395,8 +395,7 @@ namespace PostgreSQLTEst
         {
             try
             {
-                DataSet objDs = new DataSet();
-                objDs = ExecuteDataSet(commandText, cmdType, commandParameters);
+                DataSet objDs = ExecuteDataSet(commandText, cmdType, commandParameters);
                 DataTable objDt = new DataTable();
                 if (objDs != null && objDs.Tables.Count > 0)
                 {
@@ -768,10 +767,9 @@ namespace PostgreSQLTEst
             bool bRet = true;
             if (iArg > 3) return false;
 
-            string sEmpty = string.Empty;
             string val0, val1, val2;
             string sImePdf;
-            sImePdf = val2 = val1 = val0 = sEmpty; 
+            sImePdf = val2 = val1 = val0 = string.Empty; 
 
             // The caller guarantees at least two arguments, so args[1] exists.
             val0 = args[1].Trim();
