@@ -917,7 +917,7 @@ namespace PostgreSQLTEst
                     else if (szColTip[0] == 'T') {
                         dc.DataType = System.Type.GetType("System.TimeSpan");
                         // Text after 'T' is ignored. The default is always zero.
-                        dc.DefaultValue = new TimeSpan(0, 0, 0, 0, 0);
+                        dc.DefaultValue = TimeSpan.Zero;
                     }
                     else
                     {
