@@ -634,12 +634,12 @@ namespace PostgreSQLTEst
         /// </summary>
         public static void TrcLog(string sLogPrefix, string sLogString)
         {
-            string Ist = string.Format("{0:s}", DateTime.Now);
+            string sTime = string.Format("{0:s}", DateTime.Now);
             string fName = string.Format("{0:yyyyMM}Updater", DateTime.Now);
             string sDatoteka = string.Format("{0}.log", @"C:\1XSERVIS\DATA\"+ "Tprn004");
             using (StreamWriter w = File.AppendText(sDatoteka))
             {
-                w.WriteLine("{0} {1} {2}", sLogPrefix, Ist, sLogString);
+                w.WriteLine("{0} {1} {2}", sLogPrefix, sTime, sLogString);
                 w.Flush();
                 w.Close();
             }
@@ -767,23 +767,23 @@ namespace PostgreSQLTEst
             bool bRet = true;
             if (iArg > 3) return false;
 
-            string val0, val1, val2;
+            string sArg1, sIdDocument, sArg2;
             string sImePdf;
-            sImePdf = val2 = val1 = val0 = string.Empty; 
+            sImePdf = sArg2 = sIdDocument = sArg1 = string.Empty; 
 
             // The caller guarantees at least two arguments, so args[1] exists.
-            val0 = args[1].Trim();
-            if (iArg > 2) val2 = args[2].Trim();
+            sArg1 = args[1].Trim();
+            if (iArg > 2) sArg2 = args[2].Trim();
             
             // Example: "1234/Invoice" gives document id "1234" and szStr1 "Invoice". Without a
             // slash, szStr1 stays empty.
-            string[] strRslt = val0.Split('/');
-            val1 = strRslt[0].Trim();
+            string[] strRslt = sArg1.Split('/');
+            sIdDocument = strRslt[0].Trim();
             if (strRslt.Count() > 1) sImePdf = strRslt[1].Trim();
 
             // Direct mode always uses this module id, whatever pszModul was passed to TprnImport.
             TprnParameters.szIdModul = "Tprn004";
-            TprnParameters.szIdDocument = val1;
+            TprnParameters.szIdDocument = sIdDocument;
             TprnParameters.szFile = string.Empty;
             // Clearing the host and database here means that connection values from an earlier job
             // file do not carry over.
@@ -819,7 +819,7 @@ namespace PostgreSQLTEst
             TprnParameters.szMKD = string.Empty;
             TprnParameters.szStr1 = sImePdf;
             TprnParameters.szStr2 = string.Empty;
-            if (val2.Length > 0 && val2[0] == 'B') TprnParameters.szStr2 = "Local";
+            if (sArg2.Length > 0 && sArg2[0] == 'B') TprnParameters.szStr2 = "Local";
             TprnParameters.szStr3 = string.Empty;
             TprnParameters.szStr4 = string.Empty;
 
