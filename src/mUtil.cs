@@ -630,12 +630,11 @@ namespace PostgreSQLTEst
 
         /// <summary>
         /// Appends one line, with a prefix, a sortable timestamp such as "2012-12-31T14:05:09" and
-        /// the text, to a fixed log file. fName is computed but not used in the path.
+        /// the text, to a fixed log file.
         /// </summary>
         public static void TrcLog(string sLogPrefix, string sLogString)
         {
             string sTime = string.Format("{0:s}", DateTime.Now);
-            string fName = string.Format("{0:yyyyMM}Updater", DateTime.Now);
             string sDatoteka = string.Format("{0}.log", @"C:\1XSERVIS\DATA\"+ "Tprn004");
             using (StreamWriter w = File.AppendText(sDatoteka))
             {
